@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using jSLCore.Client.Utility;
 using System.Linq;
-using System.Windows.Controls;
 
 namespace jSLCore.Utility.Extensions {
     /// <summary>
