@@ -171,9 +171,7 @@ namespace jSLCore.Utility.Extensions {
                         converterType);
                 var converterInstance = (TypeConverter)converterConstructor.Invoke(new object[0]);
 
-                // The check passes toType rather than the source type, so conversion happens only
-                // when the converter accepts the target type as a source.
-                if (converterInstance.CanConvertFrom(toType))
+                if (converterInstance.CanConvertFrom(obj.GetType()))
                     return converterInstance.ConvertFrom(obj);
             }
 
@@ -242,7 +240,7 @@ namespace jSLCore.Utility.Extensions {
             // Days are dropped: 1 day 2 h 3 min 4 s gives "2:03:04", and 65 s gives "1:05".
             string val = String.Format("{0}:{1}", ts.Minutes, ts.Seconds.ToString().PadLeft(2, '0'));
             if (ts.Hours > 0)
-                val = ts.Hours + ":" + val;
+                val = ts.Hours + ":" + val.PadLeft(5, '0');
             return val;
         }
 
