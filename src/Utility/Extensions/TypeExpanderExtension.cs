@@ -97,8 +97,7 @@ namespace jSLCore.Utility.Extensions {
         private static object GetSimpleProperty(this object obj, string property) {
             PropertyInfo pi = obj.GetType().GetProperty(property);
             if (pi != null) {
-                object output = pi.GetValue(obj, null);
-                return output;
+                return pi.GetValue(obj, null);
             }
 
             throw new NotImplementedException(String.Format("Свойство {0} не найдено", property));
